@@ -26,6 +26,9 @@ public class AdsManager : MonoBehaviour
 	public string nativeSmall;
 	public string nativeMedium;
 	public string nativeLarge;
+	public string bannerId;
+	public string interstitialId;
+	public string unityGameId;
 
 	void Awake()
 	{
@@ -100,6 +103,10 @@ public class AdsManager : MonoBehaviour
 
     public void nativemultiple() 
 	{
+		nativeadd();
+		nativeaddLarge();
+		nativeaddmedium();
+		nativeaddsmall();
 	}
 
 	void onNativeBannerEvent(string eventName, string msg)
@@ -119,6 +126,8 @@ public class AdsManager : MonoBehaviour
 		Admob.Instance ().interstitialEventHandler += onInterstitialEvent;
         Admob.Instance().bannerEventHandler += onBannerEvent;
         Admob.Instance().nativeBannerEventHandler += onNativeBannerEvent;
+		InitAdmob(bannerId, interstitialId);
+		InitUnityadd(unityGameId);
 
 
 
@@ -641,6 +650,7 @@ public class AdsManager : MonoBehaviour
 	
 	void didCompleteRewardedVideo(CBLocation location, int reward)
 	{
+		OnADRewarded();
 	}
 	
 	void didDisplayRewardedVideo(CBLocation location)

@@ -135,7 +135,7 @@ public class GameManager : MonoBehaviour
  // The timer only runs while onceagin is true.
  if (countdownTime > 0 &&onceagin)
         {
-            countdownTime -= Time.deltaTime;
+            countdownTime = Mathf.Max(countdownTime - Time.deltaTime, 0f);
             // Here we convert the seconds into 2 int that represent
             // the minutes and seconds. Then we use string.Format to display that.
             int minutes = Mathf.FloorToInt(countdownTime / 60F);
@@ -274,6 +274,7 @@ public class GameManager : MonoBehaviour
                 Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.offroadgame");
                 break;
             case "Rewarded":
+                AdsManager.Instance.ShowUnityRewardedAdd();
                 break;
             case "Resume":
                 player1.SetActive(true);

@@ -38,8 +38,9 @@ public class MenuManager : MonoBehaviour
         mainmenuaudio = gameObject.GetComponent<AudioSource>();
         nextprevbtncounter = 0;
         // This enables one button per unlocked level, and the children must be in level order.
-        // With no saved key the count is 0, so no button is enabled.
-        for(int i=0; i<PlayerPrefs.GetInt("Unlocklevels"); i++)
+        // With no saved key level 1 counts as unlocked, as in GameManager, and the loop stops at
+        // the last level button.
+        for(int i=0; i<PlayerPrefs.GetInt("Unlocklevels", 1) && i<levelunlock.transform.childCount; i++)
         {
             levelunlock.gameObject.transform.GetChild(i).gameObject.GetComponent<Button>().interactable = true;
         }
@@ -218,7 +219,7 @@ public class MenuManager : MonoBehaviour
                 Application.OpenURL("https://studio.example/");
                 break;
             case "Rewarded":
-            
+                AdsManager.Instance.ShowUnityRewardedAdd();
                 break;
             case "Next":
                 

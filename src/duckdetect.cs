@@ -22,8 +22,6 @@ public class duckdetect : MonoBehaviour
     {
         if(other.gameObject.tag=="Duck")
         {
-            GameManager.onceagin = true;
-
             other.gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
             other.gameObject.GetComponent<Animation>().Play("groundedDeath",PlayMode.StopAll);
             watersplash = Instantiate(watersplash, other.gameObject.transform.position, other.gameObject.transform.rotation);
