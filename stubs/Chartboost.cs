@@ -3,6 +3,8 @@
 // video is always watched to the end.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 
 namespace ChartboostSDK
 {
@@ -44,14 +46,10 @@ namespace ChartboostSDK
             autoCache = false;
             interstitials.Clear();
             videos.Clear();
-            didInitialize = null;
-            didFailToLoadInterstitial = didFailToLoadRewardedVideo = null;
-            didFailToRecordClick = null;
-            didDismissInterstitial = didCloseInterstitial = didClickInterstitial = didCacheInterstitial = didDisplayInterstitial = null;
-            didDismissRewardedVideo = didCloseRewardedVideo = didClickRewardedVideo = didCacheRewardedVideo = didDisplayRewardedVideo = willDisplayVideo = null;
-            shouldDisplayInterstitial = shouldDisplayRewardedVideo = null;
-            didCompleteRewardedVideo = null;
-            didPauseClickForConfirmation = null;
+            foreach (var handlers in typeof(Chartboost).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+            {
+                handlers.SetValue(null, null);
+            }
         }
 
         public static void setAutoCacheAds(bool autoCacheAds)

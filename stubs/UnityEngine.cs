@@ -669,7 +669,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
         public float distance;
     }
 
@@ -776,7 +775,7 @@ namespace UnityEngine
                 }
                 if (near <= far && near < hitInfo.distance)
                 {
-                    hitInfo = new RaycastHit { collider = box, distance = near, point = origin + direction * near };
+                    hitInfo = new RaycastHit { collider = box, distance = near };
                 }
             }
             return hitInfo.collider != null;

@@ -207,9 +207,10 @@ public class LevelTests : Play
         Wait(3);
         Click("gamemanagerbtn", "Shooting");
         Assert.Equal("0", Text("Bullets"));
-        Wait(7);
-        Assert.True(Shown("WinPanel"));
-        Assert.False(Shown("OutOfBulletsPopup") || Shown("FailPanel"));
+        Wait(2);
+        Assert.False(Shown("OutOfBulletsPopup"));
+        Wait(5);
+        Assert.True(Shown("WinPanel") && !Shown("FailPanel"));
     }
 
     [Fact]
