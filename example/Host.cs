@@ -70,7 +70,7 @@ public static class Host
             }
             else if (g.GetComponent<MonoBehaviour>() != null || camera != null || bird != null || g.GetComponent<Renderer>() != null)
             {
-                world.Add(g.name + (camera != null ? " fov " + camera.fieldOfView : "") + (bird != null ? " at " + g.transform.position : "")
+                world.Add(g.name + (camera != null ? " fov " + camera.fieldOfView : "") + (bird != null || g.GetComponent<camra>() != null ? " at " + g.transform.position : "")
                     + (bird != null && bird.IsPlaying("groundedDeath") ? " groundedDeath" : "") + (music != null ? " music " + (music.mute ? "off" : "on") : ""));
             }
         }
@@ -213,12 +213,12 @@ public static class Host
     }
 
     /// <summary>
-    /// One level: its birds and the five "cube" waypoints they fly around, starting at x.
+    /// One level: its birds and the four "cube" waypoints they fly around, starting at x.
     /// </summary>
     static void Flock(GameObject levels, float x, int birds)
     {
         var level = Make("Level" + (levels.transform.childCount + 1), levels, false);
-        var cubes = new[] { (30, 10), (50, 11.5f), (70, 11.5f), (90, 10), (110, 10) }.Select((p, i) => Make("Waypoint" + i, level, true, x + p.Item1, p.Item2)).ToArray();
+        var cubes = new[] { (30, 10), (50, 11.5f), (70, 11.5f), (90, 10) }.Select((p, i) => Make("Waypoint" + i, level, true, x + p.Item1, p.Item2)).ToArray();
         foreach (var cube in cubes)
         {
             cube.tag = "cube";

@@ -492,7 +492,7 @@ public class AdsManager : MonoBehaviour
 	{
 		if(PlayerPrefs.GetInt("Removeads",0) == 0)
 		{
-			if (Advertisement.IsReady ())
+			if (Advertisement.IsReady (zoneId))
 			{
 				// HandleShowResult gets one of Finished, Skipped or Failed once the video ends.
 				var options = new ShowOptions { resultCallback = HandleShowResult };

@@ -21,7 +21,7 @@ public class camra : MonoBehaviour
 
         // The coroutine runs up to its first yield straight away, so counter is already 1 before
         // the first Update.
-        StartCoroutine("DoSomething", 5f);
+        StartCoroutine("DoSomething");
 
     }
 	
@@ -45,7 +45,7 @@ public class camra : MonoBehaviour
         counter++;
         yield return new WaitForSeconds(5f);
         StopCoroutine("DoSomething");
-        StartCoroutine("DoSomething", 5f);
+        StartCoroutine("DoSomething");
     }
     public void okbtn()
     {

@@ -20,15 +20,14 @@ public class movment : MonoBehaviour
 	void Update ()
     {
 
-        transform.position = Vector3.MoveTowards(transform.position, Waypointcube[counter].transform.position, 50* Time.deltaTime);
-        transform.LookAt(Waypointcube[counter].transform.position);
-
-        // The reset happens in the same frame counter reaches 4, so Waypointcube[4] is the target
-        // for that frame at most.
+        // The reset comes before the waypoint is read, so after the fourth the bird flies back to
+        // the first.
         if (counter == 4)
         {
             counter = 0;
         }
+        transform.position = Vector3.MoveTowards(transform.position, Waypointcube[counter].transform.position, 50* Time.deltaTime);
+        transform.LookAt(Waypointcube[counter].transform.position);
 
 	}
     void OnTriggerEnter(Collider other)

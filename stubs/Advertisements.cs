@@ -32,7 +32,7 @@ namespace UnityEngine.Advertisements
             Console.WriteLine("Ad: Unity Ads started, game " + gameId);
         }
 
-        public static bool IsReady()
+        public static bool IsReady(string placementId = null)
         {
             return isInitialized;
         }

@@ -453,12 +453,18 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs the method up to its first yield at once, passing the value where it takes one.
+        /// Runs the method up to its first yield at once. As in Unity, a value must meet the one
+        /// parameter that the method takes, else the call fails with a parameter count error.
         /// </summary>
-        public void StartCoroutine(string methodName, object value)
+        public void StartCoroutine(string methodName, object value = null)
         {
             var m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            var r = new Routine { name = methodName, steps = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }) };
+            if (m.GetParameters().Length != (value == null ? 0 : 1))
+            {
+                Console.WriteLine(GetType().Name + "." + methodName + ": parameter count mismatch");
+                return;
+            }
+            var r = new Routine { name = methodName, steps = (IEnumerator)m.Invoke(this, value == null ? null : new[] { value }) };
             routines.Add(r);
             Step(r);
         }

@@ -8,7 +8,7 @@ public class LevelTests : Play
 {
     static GameObject Bird(int level, int bird)
     {
-        return Find("Levels").transform.GetChild(level - 1).GetChild(4 + bird).gameObject;
+        return Find("Levels").transform.GetChild(level - 1).GetChild(3 + bird).gameObject;
     }
 
     [Fact]
@@ -44,7 +44,7 @@ public class LevelTests : Play
         ToLevel(1);
         var flight = Bird(1, 1).GetComponent<movment>();
         var seen = new System.Collections.Generic.List<int> { flight.counter };
-        while (seen.Count < 7)
+        for (int frame = 0; frame < 300 && seen.Count < 7; frame++)
         {
             Engine.Frame();
             if (flight.counter != seen[seen.Count - 1])
