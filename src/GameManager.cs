@@ -32,7 +32,7 @@ public class GameManager : MonoBehaviour
     bool CallOnce;
 
 	 GameObject car;
-     GunHanddle gunscripts;
+     GunHanddle gunhanddle;
      public GameObject[] ducks;
 	public Text birdcounter;
 	
@@ -40,7 +40,7 @@ public class GameManager : MonoBehaviour
 	Gun gun;
     public GameObject[] popup;
 
-    bool ancetime;
+    bool failpopuponce;
 
     public GameObject player1;
  public static bool onceagin;
@@ -60,11 +60,11 @@ public class GameManager : MonoBehaviour
     }
     void Start()
 	{
-        ancetime = true;
+        failpopuponce = true;
 
 
         onceagin = true;
-        gunscripts = FindObjectOfType<GunHanddle>();
+        gunhanddle = FindObjectOfType<GunHanddle>();
         gun = FindObjectOfType<Gun>();
         mainmenuaudiogm = gameObject.GetComponent<AudioSource>();
         CallOnce = true;
@@ -144,12 +144,12 @@ public class GameManager : MonoBehaviour
             niceTime = string.Format("{00:00}:{01:00}", minutes, seconds);
 
         }
-		else if(ancetime && onceagin)
+		else if(failpopuponce && onceagin)
 		{
             popup[0].SetActive(true);
             player1.SetActive(false);
             Invoke("Failedpanel1", 3f);
-            ancetime = false;
+            failpopuponce = false;
 		}
         bulletcounter.text = gun.Clip.ToString();
         birdcounter.text = ducks.Length.ToString();
@@ -157,12 +157,12 @@ public class GameManager : MonoBehaviour
 
 		timertext.text = niceTime;
         // Out of ammo with birds still alive fails the level after a 3 second popup.
-        if (ducks.Length>=1 && onceagin &&gun.Clip==0 && ancetime)
+        if (ducks.Length>=1 && onceagin &&gun.Clip==0 && failpopuponce)
 		{
 			popup[1].SetActive(true);
             player1.SetActive(false);
             Invoke("Failedpanel", 3f);
-            ancetime = false;
+            failpopuponce = false;
 		}
         // CallOnce makes the win and fail handlers run at most once per scene load.
         if (iswin && !isfailed && CallOnce)
@@ -282,10 +282,10 @@ public class GameManager : MonoBehaviour
                 Time.timeScale = 1f;
                 break;
             case "Shooting":
-                gunscripts.Shoot();
+                gunhanddle.Shoot();
                 break;
             case "Zoom":
-                gunscripts.Zoom();
+                gunhanddle.Zoom();
              
                 break;
             default:
