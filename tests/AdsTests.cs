@@ -6,7 +6,7 @@ using UnityEngine.Advertisements;
 using Xunit;
 
 /// <summary>
-/// AdsManager as scene 0 holds it, over the ad stand-ins: jobs J19 to J25.
+/// AdsManager as scene 0 holds it, over the ad stand-ins.
 /// </summary>
 public class AdsTests : Play
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Scene 2: the level, jobs J9 to J18.
+/// Scene 2: the level.
 /// </summary>
 public class LevelTests : Play
 {

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Scenes 0 and 1: the loading screen and the menu, jobs J1 to J8.
+/// Scenes 0 and 1: the loading screen and the menu.
 /// </summary>
 public class MenuTests : Play
 {
